@@ -1,0 +1,13 @@
+using System;
+
+namespace NemesisAutoUpdater
+{
+	internal static class Program
+	{
+		[STAThread]
+		internal static void Main()
+		{
+			new frmGameStarter().ShowDialog();
+		}
+	}
+}
