@@ -115,6 +115,7 @@ namespace NemesisAutoUpdater
 
 		private void cmbNemesisServers_SelectedIndexChanged(object sender, EventArgs e)
 		{
+			NemesisAutoUpdaterOptions.Instance.NemesisServerName = (string)this.cmbNemesisServers.SelectedItem;
 			this.cmbSkins.Items.Clear();
 			foreach (NemesisSkin nemesisSkin in NemesisAutoUpdaterOptions.Instance.NemesisServer.NemesisSkinList)
 				this.cmbSkins.Items.Add(nemesisSkin.Name);
