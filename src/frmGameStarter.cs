@@ -132,6 +132,7 @@ namespace NemesisAutoUpdater
 				{
 					continue;
 				}
+				NemesisAutoUpdaterOptions.Instance.NemesisSkinName = nemesisSkin.Name;
 				this.picSkin.ImageLocation = nemesisSkin.PreviewURL;
 				return;
 			}
