@@ -250,6 +250,9 @@ namespace NemesisAutoUpdater
 			this.picSkin.SizeMode = PictureBoxSizeMode.Zoom;
 			this.picSkin.TabIndex = 11;
 			this.picSkin.TabStop = false;
+			// Loading in the background fails under Mono when the preview is set again before the
+			// last load ends, as Load does (the selected skin, then the binding).
+			this.picSkin.WaitOnLoad = true;
 			this.chkDDCompat.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
 			this.chkDDCompat.Appearance = Appearance.Button;
 			this.chkDDCompat.BackColor = Color.Transparent;
