@@ -26,35 +26,35 @@ namespace NemesisAutoUpdater
 			{
 				throw new ApplicationException("The bitmap must be 32ppp with alpha-channel.");
 			}
-			IntPtr dC = Win32.GetDC(IntPtr.Zero);
-			IntPtr intPtr = Win32.CreateCompatibleDC(dC);
-			IntPtr zero = IntPtr.Zero;
-			IntPtr zero1 = IntPtr.Zero;
+			IntPtr screenDc = Win32.GetDC(IntPtr.Zero);
+			IntPtr memoryDc = Win32.CreateCompatibleDC(screenDc);
+			IntPtr hBitmap = IntPtr.Zero;
+			IntPtr oldBitmap = IntPtr.Zero;
 			try
 			{
-				zero = bitmap.GetHbitmap(Color.FromArgb(0));
-				zero1 = Win32.SelectObject(intPtr, zero);
+				hBitmap = bitmap.GetHbitmap(Color.FromArgb(0));
+				oldBitmap = Win32.SelectObject(memoryDc, hBitmap);
 				Win32.Size size = new Win32.Size(bitmap.Width, bitmap.Height);
-				Win32.Point point = new Win32.Point(this.Left, this.Top);
-				Win32.Point point2 = new Win32.Point(0, 0);
+				Win32.Point windowPosition = new Win32.Point(this.Left, this.Top);
+				Win32.Point sourcePosition = new Win32.Point(0, 0);
 				var blend = new Win32.BLENDFUNCTION();
 				blend.BlendOp = 0;
 				blend.BlendFlags = 0;
 				blend.SourceConstantAlpha = opacity;
 				blend.AlphaFormat = 1;
-				Win32.UpdateLayeredWindow(base.Handle, dC, ref point, ref size, intPtr, ref point2, 0, ref blend, 2);
+				Win32.UpdateLayeredWindow(base.Handle, screenDc, ref windowPosition, ref size, memoryDc, ref sourcePosition, 0, ref blend, 2);
 			}
 			finally
 			{
-				Win32.ReleaseDC(IntPtr.Zero, dC);
-				if (zero != IntPtr.Zero)
+				Win32.ReleaseDC(IntPtr.Zero, screenDc);
+				if (hBitmap != IntPtr.Zero)
 				{
 					// The previous object is selected back before deleting, because a bitmap still
 					// selected into a DC must not be deleted.
-					Win32.SelectObject(intPtr, zero1);
-					Win32.DeleteObject(zero);
+					Win32.SelectObject(memoryDc, oldBitmap);
+					Win32.DeleteObject(hBitmap);
 				}
-				Win32.DeleteDC(intPtr);
+				Win32.DeleteDC(memoryDc);
 			}
 		}
 
