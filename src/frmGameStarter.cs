@@ -53,7 +53,7 @@ namespace NemesisAutoUpdater
 			InitializeComponent();
 		}
 
-		private void frmNemesisAutoUpdater_Load(object sender, EventArgs e)
+		private void frmGameStarter_Load(object sender, EventArgs e)
 		{
 			foreach (NemesisServer nemesisServer in NemesisAutoUpdaterConfig.Instance.NemesisServerList)
 				this.cmbNemesisServers.Items.Add(nemesisServer.Name);
@@ -74,7 +74,7 @@ namespace NemesisAutoUpdater
 			}
 		}
 
-		private void frmNemesisAutoUpdater_FormClosing(object sender, FormClosingEventArgs e)
+		private void frmGameStarter_FormClosing(object sender, FormClosingEventArgs e)
 		{
 			this.SaveOptions();
 			this.frmGameStarterShadow.Close();
@@ -412,8 +412,8 @@ namespace NemesisAutoUpdater
 			base.StartPosition = FormStartPosition.CenterScreen;
 			this.Text = "Nemesis Game Starter";
 			base.TopMost = true;
-			base.FormClosing += new FormClosingEventHandler(this.frmNemesisAutoUpdater_FormClosing);
-			base.Load += new EventHandler(this.frmNemesisAutoUpdater_Load);
+			base.FormClosing += new FormClosingEventHandler(this.frmGameStarter_FormClosing);
+			base.Load += new EventHandler(this.frmGameStarter_Load);
 			base.LocationChanged += new EventHandler(this.frmGameStarter_LocationChanged);
 			base.MouseDown += new MouseEventHandler(this.frmGameStarter_MouseDown);
 			((ISupportInitialize)this.nemesisAutoUpdaterOptionsBindingSource).EndInit();
