@@ -68,7 +68,7 @@ namespace NemesisAutoUpdater
 			catch (Exception)
 			{
 			}
-			if ((int)Screen.AllScreens.Length > 1)
+			if (Screen.AllScreens.Length > 1)
 			{
 				MessageBox.Show("Using more than 1 monitor can result in low FPS.", "Possible low FPS", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 			}
