@@ -45,14 +45,6 @@ public class GameStarterTests
 		}
 	}
 
-	private static NemesisAutoUpdaterOptions ReadSavedOptions()
-	{
-		using (StreamReader streamReader = new StreamReader(OptionsPath))
-		{
-			return (NemesisAutoUpdaterOptions)new XmlSerializer(typeof(NemesisAutoUpdaterOptions)).Deserialize(streamReader);
-		}
-	}
-
 	// Runs Program.Main and, once the window is up, act inside its message loop; a message box is
 	// noted and answered. The window is closed afterwards unless act closed it. The timer keeps
 	// ticking until the program returns, so the loop wakes up to see that it is closed.
@@ -222,7 +214,8 @@ public class GameStarterTests
 			Find<ImageButton>(form, "btnPlayNow").PerformClick();
 		});
 		Assert.Equal(DialogResult.OK, started.DialogResult);
-		NemesisAutoUpdaterOptions saved = ReadSavedOptions();
+		ForgetOptions();
+		NemesisAutoUpdaterOptions saved = NemesisAutoUpdaterOptions.Instance;
 		Assert.Equal("America", saved.NemesisServerName);
 		Assert.True(saved.BigItems);
 	}
@@ -239,7 +232,8 @@ public class GameStarterTests
 		});
 		Assert.Equal(DialogResult.Cancel, started.DialogResult);
 		Assert.True(shadow.IsDisposed);
-		Assert.True(ReadSavedOptions().SmallTrees);
+		ForgetOptions();
+		Assert.True(NemesisAutoUpdaterOptions.Instance.SmallTrees);
 	}
 
 	// Mono reads a window as minimised only from the hint that a window manager sets (which none
